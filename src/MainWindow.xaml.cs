@@ -171,7 +171,7 @@ namespace YTPlayer
 		private void MRUFile_Click(object sender, RoutedEventArgs e)
 		{
 			string file = sender as string;
-			if (file == null)
+			if (file == null || !CancelData())
 			{
 				return;
 			}
@@ -224,6 +224,8 @@ namespace YTPlayer
 			}
 
 			SystemMenu.PlacementTarget = this;
+			SystemMenu.Placement = PlacementMode.Custom;
+			SystemMenu.CustomPopupPlacementCallback = placePopup;
 
 			// 編集メニューを操作可能にする
 			System.Windows.Controls.MenuItem mi = SystemMenu.Items[4] as System.Windows.Controls.MenuItem;

@@ -285,6 +285,8 @@ namespace YTPlayer
                 return;
 
             SystemMenu.PlacementTarget = this;
+            SystemMenu.Placement = PlacementMode.Custom;
+            SystemMenu.CustomPopupPlacementCallback = placePopup;
 #pragma warning disable CS8602 // null 参照の可能性のある参照を逆参照しています。
             // The name is inverted: max is true when the window is not maximized, so Restore is
             // enabled only while maximized and Move, Size and Maximize only otherwise.
