@@ -306,6 +306,9 @@ namespace YTPlayer
 							// scan, so later entries are ignored.
 							break;
 						}
+						// Any other tail, such as "&feature=share", is dropped and the video is
+						// added as a plain entry.
+						list.Add(new YTData { id = id, title = data.title});
 					}else
 						list.Add(data);
 				}
@@ -380,11 +383,11 @@ namespace YTPlayer
 				return false;
 			//
 			try {
-				StreamWriter	pWriter = new StreamWriter(name, false, Encoding.UTF8);
-				pWriter.Write(html);
-				pWriter.Close();
+				using (StreamWriter	pWriter = new StreamWriter(name, false, Encoding.UTF8))
+					pWriter.Write(html);
 			}catch {
-				// A half-written file is removed so a failed save leaves no broken page behind.
+				// The writer is closed by now, so a half-written file can be removed and a failed
+				// save leaves no broken page behind.
 				if (File.Exists(name))
 					File.Delete(name);
 				return false;
