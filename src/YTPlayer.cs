@@ -126,8 +126,9 @@ namespace YTPlayer
                     return;
 
                 // Cancel the first close so the cache can be removed only after the browser
-                // process has exited; the handler then sets _canClose and calls Close() again,
-                // which passes straight through on the second pass.
+                // process has exited; the handler then sets _canClose and posts Close() again,
+                // which passes straight through on the second pass. It is posted because
+                // CacheDelete may finish at once, and Close() throws inside this event.
                 e.Cancel = true;
                 this.Visibility = Visibility.Hidden;
 
@@ -139,7 +140,7 @@ namespace YTPlayer
                 //cache削除
                 await CacheDelete();
                 _canClose = true;
-                Close();
+                await Dispatcher.InvokeAsync(Close);
             };
         }
 
@@ -222,8 +223,8 @@ namespace YTPlayer
             {
                 MsgBox.Show(this, Properties.Resources.E_WebView2, Title,
                     MessageBoxButton.OK, MessageBoxImage.Warning, new Rect());
-                // A failure at any step closes the window, so YTPlayer_Loaded goes on to run its
-                // remaining steps against a window that is closing.
+                // A failure at any step closes (first hides) the window, and YTPlayer_Loaded
+                // stops there.
                 Close();
             }
         }
@@ -232,6 +233,8 @@ namespace YTPlayer
         private async void YTPlayer_Loaded(object sender, RoutedEventArgs e)
         {
             await InitializeAsync();
+            if (Visibility != Visibility.Visible)
+                return;
 
             //カラーテーマの設定
             _Theme.Setup(this, App.DarkMode, App.AutoMode);
@@ -247,6 +250,9 @@ namespace YTPlayer
             await this.Dispatcher.Invoke(async () =>
             {
                 await Task.Delay(2000);
+                // The window may have been closed, and its web view disposed, meanwhile
+                if (Visibility != Visibility.Visible)
+                    return;
                 InvokeScript("volume", "100");
                 InvokeScript("playVideo");
             });
