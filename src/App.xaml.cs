@@ -433,8 +433,7 @@ namespace YTPlayer
 			VerInfo.IconImage = new System.Windows.Media.Imaging.BitmapImage(new Uri("pack://application:,,,/YTPlayer.ico"));
 			VerInfo.DarkMode = dark;
 			VerInfo.AutoMode = AutoMode;
-			var del = new ControlLibrary.AboutDialog(VerInfo);
-			del.Show3(hwnd, null);
+			new ControlLibrary.AboutDialog(VerInfo).Show3(hwnd, null);
 		}
 	}
 }

@@ -208,8 +208,7 @@ namespace YTPlayer
 		public CustomPopupPlacement[] placePopup(Size popupSize, Size targetSize, Point offset)
 		{
 			var placement = new CustomPopupPlacement(new Point(0, 0), PopupPrimaryAxis.Vertical);
-			CustomPopupPlacement[] ttplaces = new[] { placement };
-			return ttplaces;
+			return new[] { placement };
 		}
 
 		/// <summary>
@@ -336,8 +335,7 @@ namespace YTPlayer
 		{
 			try
 			{
-				var obj = Clipboard.ContainsText();
-				if (!obj)
+				if (!Clipboard.ContainsText())
 				{
 					return;
 				}
@@ -785,8 +783,7 @@ namespace YTPlayer
 			listBox.Items.Clear();
 			foreach (var dnVideo in vList)
 			{
-				var vTitle = dnVideo.title;
-				listBox.Items.Add(new CheckedListBoxItem(vTitle, dnVideo.id, dnVideo.check));
+				listBox.Items.Add(new CheckedListBoxItem(dnVideo.title, dnVideo.id, dnVideo.check));
 			}
 			// Selecting index 0 on an empty loaded list gives no selection.
 			listBox.SelectedIndex = 0;
