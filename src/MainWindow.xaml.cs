@@ -527,10 +527,10 @@ namespace YTPlayer
 		{
 			// Duplicates are matched by exact key string, so the same video copied with a
 			// different parameter order counts as a new entry.
-			var b = listBox.Items.Cast<CheckedListBoxItem>().FirstOrDefault(p => (string)p.ValueMember == key);
-			if (null != b)
+			var item = listBox.Items.Cast<CheckedListBoxItem>().FirstOrDefault(p => (string)p.ValueMember == key);
+			if (null != item)
 			{
-				listBox.SelectedItem = b;
+				listBox.SelectedItem = item;
 				MessageTip(YTPlayer.Properties.Resources.M_Reg, Colors.Navy);
 				return true;
 			}
@@ -547,16 +547,16 @@ namespace YTPlayer
 
 			var cnt = listBox.Items.Count;
 			this.saveBtn.IsEnabled = this.delBtn.IsEnabled = this.clrBtn.IsEnabled = (0 < cnt);
-			bool f = false;
+			bool anyChecked = false;
 			foreach (CheckedListBoxItem p in listBox.Items)
 			{
 				if (p.IsChecked)
 				{
-					f = true;
+					anyChecked = true;
 					break;
 				}
 			}
-			this.playBtn.IsEnabled = f;
+			this.playBtn.IsEnabled = anyChecked;
 		}
 
 		/// <summary>
@@ -600,16 +600,16 @@ namespace YTPlayer
 			{
 				dynamic data = Codeplex.Data.DynamicJson.Parse(await Libs.GetHtmlData(URL, null));
 				int totalResults = (int)(data.pageInfo.totalResults);
-				var t1 = (string)data.items[0].snippet.title;
+				var firstTitle = (string)data.items[0].snippet.title;
 				// When the total is 0 or 1, the list is labelled as a mix list. An empty result
 				// makes items[0] throw, which gives an empty title.
 				if (1 < totalResults)
 				{
-					title = string.Format("Total: {0} {1}...", totalResults, t1);
+					title = string.Format("Total: {0} {1}...", totalResults, firstTitle);
 				}
 				else
 				{
-					title = "Mix List: " + t1 + "...";
+					title = "Mix List: " + firstTitle + "...";
 				}
 			}
 			catch
@@ -674,12 +674,12 @@ namespace YTPlayer
 		{
 			// A negative result means nothing moved. The list is marked as changed only when the
 			// result is 1.
-			int index = listBox.MoveUp();
-			if (index < 0)
+			int result = listBox.MoveUp();
+			if (result < 0)
 			{
 				return;
 			}
-			else if (1 == index)
+			else if (1 == result)
 			{
 				IsUpdate = true;
 			}
@@ -693,12 +693,12 @@ namespace YTPlayer
 		/// <param name="e">イベント引数</param>
 		private void dnBtn_Click(object sender, RoutedEventArgs e)
 		{
-			int index = listBox.MoveDown();
-			if (index < 0)
+			int result = listBox.MoveDown();
+			if (result < 0)
 			{
 				return;
 			}
-			else if (1 == index)
+			else if (1 == result)
 			{
 				IsUpdate = true;
 			}
@@ -712,12 +712,12 @@ namespace YTPlayer
 		/// <param name="e">イベント引数</param>
 		private void delBtn_Click(object sender, RoutedEventArgs e)
 		{
-			int index = listBox.Delete();
-			if (index < 0)
+			int result = listBox.Delete();
+			if (result < 0)
 			{
 				return;
 			}
-			else if (1 == index)
+			else if (1 == result)
 			{
 				IsUpdate = true;
 			}
@@ -781,9 +781,9 @@ namespace YTPlayer
 			}
 			Settings.Default.MRUManage.Update(file);
 			listBox.Items.Clear();
-			foreach (var dnVideo in vList)
+			foreach (var video in vList)
 			{
-				listBox.Items.Add(new CheckedListBoxItem(dnVideo.title, dnVideo.id, dnVideo.check));
+				listBox.Items.Add(new CheckedListBoxItem(video.title, video.id, video.check));
 			}
 			// Selecting index 0 on an empty loaded list gives no selection.
 			listBox.SelectedIndex = 0;

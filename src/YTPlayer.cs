@@ -46,9 +46,9 @@ namespace YTPlayer
         public delegate void InvokeScriptHandler(string scriptName, params object[] args);
         private InvokeScriptHandler _invokeScript = null;
 
-        public YTPlayerWinViewModel(string html, InvokeScriptHandler invokScript)
+        public YTPlayerWinViewModel(string html, InvokeScriptHandler invokeScript)
         {
-            _invokeScript = invokScript;
+            _invokeScript = invokeScript;
 
             Html = html;
 
@@ -177,9 +177,9 @@ namespace YTPlayer
         {
             try
             {
-                var cv = Path.Combine(App.WorkPath, "cache");
+                var cachePath = Path.Combine(App.WorkPath, "cache");
                 // The user data folder is the same "cache" path that CacheDelete removes on close.
-                var env = await CoreWebView2Environment.CreateAsync(null, cv);
+                var env = await CoreWebView2Environment.CreateAsync(null, cachePath);
                 await webView2.EnsureCoreWebView2Async(env);
 
                 webView2.CoreWebView2.Settings.AreDefaultContextMenusEnabled = false;
