@@ -271,11 +271,11 @@ namespace YTPlayer
 
         //SystemContextMenu関連
         #region function
-        private void Restores_Click(object sender, RoutedEventArgs e) => Win32API.SendMessage(Handle, Win32API.WM_SYSCOMMAND, (IntPtr)Win32API.SC_RESTORE, (IntPtr)0);
-        private void Move_Click(object sender, RoutedEventArgs e) => Win32API.SendMessage(Handle, Win32API.WM_SYSCOMMAND, (IntPtr)Win32API.SC_MOVE, (IntPtr)0);
-        private void Size_Click(object sender, RoutedEventArgs e) => Win32API.SendMessage(Handle, Win32API.WM_SYSCOMMAND, (IntPtr)Win32API.SC_SIZE, (IntPtr)0);
-        private void Minimum_Click(object sender, RoutedEventArgs e) => Win32API.SendMessage(Handle, Win32API.WM_SYSCOMMAND, (IntPtr)Win32API.SC_MINIMIZE, (IntPtr)0);
-        private void Maximum_Click(object sender, RoutedEventArgs e) => Win32API.SendMessage(Handle, Win32API.WM_SYSCOMMAND, (IntPtr)Win32API.SC_MAXIMIZE, (IntPtr)0);
+        private void Restores_Click(object sender, RoutedEventArgs e) => Win32API.SendMessage(Handle, Win32API.WM_SYSCOMMAND, (IntPtr)Win32API.SC_RESTORE, IntPtr.Zero);
+        private void Move_Click(object sender, RoutedEventArgs e) => Win32API.SendMessage(Handle, Win32API.WM_SYSCOMMAND, (IntPtr)Win32API.SC_MOVE, IntPtr.Zero);
+        private void Size_Click(object sender, RoutedEventArgs e) => Win32API.SendMessage(Handle, Win32API.WM_SYSCOMMAND, (IntPtr)Win32API.SC_SIZE, IntPtr.Zero);
+        private void Minimum_Click(object sender, RoutedEventArgs e) => Win32API.SendMessage(Handle, Win32API.WM_SYSCOMMAND, (IntPtr)Win32API.SC_MINIMIZE, IntPtr.Zero);
+        private void Maximum_Click(object sender, RoutedEventArgs e) => Win32API.SendMessage(Handle, Win32API.WM_SYSCOMMAND, (IntPtr)Win32API.SC_MAXIMIZE, IntPtr.Zero);
         private void Version_Click(object sender, RoutedEventArgs e) => App.AboutDlg(Handle, _Theme.DarkMode);
         private void Close_Click(object sender, RoutedEventArgs e) => Close();
         public CustomPopupPlacement[] placePopup(Size popupSize, Size targetSize, Point offset)
