@@ -405,7 +405,7 @@ namespace YTPlayer
 				return;
 			_bFinal = true;
 			if (isPlay) {
-				if (_tmpPlay) {	// XTempData.xml
+				if (_tmpPlay) {	// 一時ファイル
 					File.Delete(_argFile);
 					var(hwnd,_)	= _currentApp.SearchCurrent(_strMtxCD);
 					if (IntPtr.Zero != hwnd)

@@ -179,7 +179,7 @@ namespace YTPlayer
 		}
 
 		/// <summary>
-		/// 製品版本の表示がクリックされた
+		/// バージョン情報がクリックされた
 		/// </summary>
 		/// <param name="sender">イベント発生源</param>
 		/// <param name="e">イベント引数</param>
@@ -843,7 +843,7 @@ namespace YTPlayer
 			// FilePath, the title or the unsaved flag.
 			if (Path.GetExtension(file).Equals(".ytp", StringComparison.OrdinalIgnoreCase))
 			{
-				// .json で保存
+				// .ytp で保存
 				if (!App.SaveData(file, vList))
 				{
 					MsgBox.Show(this, YTPlayer.Properties.Resources.E_Save, YTPlayer.Properties.Resources.AppName,

@@ -41,7 +41,7 @@ namespace YTPlayer.Properties
             XmlWriterSettings settings = new XmlWriterSettings();
             settings.Indent = true;           //改行するか
             settings.IndentChars = "    ";    //インデントする文字列
-            string file = Path.Combine(App.WorkPath, _strFileName); ;
+            string file = Path.Combine(App.WorkPath, _strFileName);
             try
             {
                 using XmlWriter writer = XmlWriter.Create(file, settings);
